@@ -1,0 +1,18 @@
+using AK.Wwise;
+using UnityEngine;
+using UnityEngine.UIElements;
+using UnityEngine.UI;
+
+public class SetMasterVolumeRTPC : MonoBehaviour
+{
+    /// <summary>
+    /// Wwise game parameter for the master volume, assigned in the inspector.
+    /// </summary>
+    public RTPC MasterVolumeRTPC;
+    
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}
