@@ -325,10 +325,9 @@ public class BanditAI : MonoBehaviour
         Vector2 potentialDirection = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
         // The cast reaches 10 units past maxPatrolDist so a wall just beyond the longest leg is
         // still detected.
-        RaycastHit2D hit = Physics2D.CircleCast(transform.position, CirclCastRadius, potentialDirection, maxPatrolDist + 10, LayerMask.NameToLayer("Walls"));
-        // A miss reports distance 0, so the target collapses to the current position and the leg
-        // ends almost at once.
-        float potentialDistance = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), hit.distance);
+        RaycastHit2D hit = Physics2D.CircleCast(transform.position, CirclCastRadius, potentialDirection, maxPatrolDist + 10, LayerMask.GetMask("Walls"));
+        // With no wall hit the rolled distance stands.
+        float potentialDistance = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), hit ? hit.distance : float.MaxValue);
         return (Vector2)transform.position + potentialDirection.normalized * potentialDistance;
     }
 
@@ -343,9 +342,8 @@ public class BanditAI : MonoBehaviour
         float finalDist = 0f;
         Vector2 direction = new Vector2();
 
-        // Integer division: with 12 casts theta is 30 degrees, but a count not dividing 360 leaves
-        // a gap, e.g. 7 gives 51 and only 357 of the circle covered.
-        float theta = 360/NumFleeRaycasts; // angle in deg between raycasts around a full unit circle
+        // With 12 casts theta is 30 degrees; any count covers the whole circle.
+        float theta = 360f/NumFleeRaycasts; // angle in deg between raycasts around a full unit circle
         for(int i=0; i < NumFleeRaycasts; i++)
         {
             // rotate the player direction by i * theta
@@ -357,9 +355,9 @@ public class BanditAI : MonoBehaviour
 
             Vector2 testDirection = new Vector2(playerDirection.x*sn-playerDirection.y*cs, playerDirection.y*sn+playerDirection.x*cs);
 
-            // A miss leaves point at zero, so the distance below is measured from the world
-            // origin, not from the ray's end.
-            Vector2 hitPoint = Physics2D.Raycast(transform.position, testDirection, FleeLookAhead, LayerMask.NameToLayer("Walls")).point;
+            // With no wall hit the room is measured from the ray's end.
+            RaycastHit2D hit = Physics2D.Raycast(transform.position, testDirection, FleeLookAhead, LayerMask.GetMask("Walls"));
+            Vector2 hitPoint = hit ? hit.point : (Vector2)transform.position + testDirection.normalized * FleeLookAhead;
 
             float dist = (hitPoint - playerPosition).magnitude; // distance from raycast end to player as measure of how much room we have to work with
 

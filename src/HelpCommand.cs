@@ -16,7 +16,7 @@ public class HelpCommand : ConsoleCommand
         Debug.Log("\n/level next : brings the user to the next map level");
         Debug.Log("\n/changescene <string> :  changes the scene to the desired scene (currently only either GameScene or MainMenu)");
         Debug.Log("\n/log <string> : logs a string in the console");
-        Debug.Log("\n/invincible <bool> : makes player invincible/vulnerable.");
+        Debug.Log("\n/isinvincible <bool> : makes player invincible/vulnerable.");
         return true;
     }
 }

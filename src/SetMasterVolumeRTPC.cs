@@ -10,6 +10,14 @@ public class SetMasterVolumeRTPC : MonoBehaviour
     /// </summary>
     public RTPC MasterVolumeRTPC;
     
+    /// <summary>
+    /// Called by the volume slider's onValueChanged with its value.
+    /// </summary>
+    public void SetVolume(float sliderValue)
+    {
+        MasterVolumeRTPC.SetGlobalValue(sliderValue);
+    }
+
     // Update is called once per frame
     void Update()
     {

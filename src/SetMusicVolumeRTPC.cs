@@ -10,6 +10,14 @@ public class SetMusicVolumeRTPC : MonoBehaviour
     /// </summary>
     public RTPC MusicVolumeRTPC;
     
+    /// <summary>
+    /// Called by the volume slider's onValueChanged with its value.
+    /// </summary>
+    public void SetVolume(float sliderValue)
+    {
+        MusicVolumeRTPC.SetGlobalValue(sliderValue);
+    }
+
     // Update is called once per frame
     void Update()
     {

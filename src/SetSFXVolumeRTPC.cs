@@ -10,6 +10,14 @@ public class SetSFXVolumeRTPC : MonoBehaviour
     /// </summary>
     public RTPC SFXVolumeRTPC;
     
+    /// <summary>
+    /// Called by the volume slider's onValueChanged with its value.
+    /// </summary>
+    public void SetVolume(float sliderValue)
+    {
+        SFXVolumeRTPC.SetGlobalValue(sliderValue);
+    }
+
     // Update is called once per frame
     void Update()
     {

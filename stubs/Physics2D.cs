@@ -1,0 +1,159 @@
+// Stand-in for the Unity engine's 2D physics (UnityEngine), not the real one: bodies move by their
+// velocity, triggers report overlaps and queries cast rays; there is no collision response.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using StandIn;
+
+namespace UnityEngine
+{
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+    }
+
+    /// <summary>
+    /// Every shape is a box of half extents halfSize grown by roundness; a circle has no box.
+    /// </summary>
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+
+        internal abstract Vector2 halfSize { get; }
+        internal abstract float roundness { get; }
+        internal Vector2 centre => transform.position;
+
+        internal bool Overlaps(Collider2D other)
+        {
+            Vector2 gap = centre - other.centre;
+            Vector2 outside = new Vector2(Math.Max(Math.Abs(gap.x) - halfSize.x - other.halfSize.x, 0), Math.Max(Math.Abs(gap.y) - halfSize.y - other.halfSize.y, 0));
+            return outside.magnitude <= roundness + other.roundness;
+        }
+
+        internal bool Holds(Vector2 point, float grow)
+        {
+            Vector2 gap = point - centre;
+            if (roundness > 0) return gap.magnitude < roundness + grow;
+            return Math.Abs(gap.x) < halfSize.x + grow && Math.Abs(gap.y) < halfSize.y + grow;
+        }
+
+        /// <summary>
+        /// Distance along the unit direction at which the ray enters the shape grown by grow, or -1.
+        /// </summary>
+        internal float Cast(Vector2 origin, Vector2 direction, float grow)
+        {
+            Vector2 from = origin - centre;
+            if (roundness > 0)
+            {
+                float radius = roundness + grow;
+                float along = from.x * direction.x + from.y * direction.y;
+                float square = along * along - (from.x * from.x + from.y * from.y - radius * radius);
+                return square < 0 ? -1 : -along - MathF.Sqrt(square);
+            }
+            float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
+            float[] start = { from.x, from.y }, step = { direction.x, direction.y }, half = { halfSize.x + grow, halfSize.y + grow };
+            for (int axis = 0; axis < 2; axis++)
+            {
+                if (step[axis] == 0)
+                {
+                    if (Math.Abs(start[axis]) > half[axis]) return -1;
+                    continue;
+                }
+                float a = (-half[axis] - start[axis]) / step[axis], b = (half[axis] - start[axis]) / step[axis];
+                enter = Math.Max(enter, Math.Min(a, b));
+                exit = Math.Min(exit, Math.Max(a, b));
+            }
+            return enter <= exit ? enter : -1;
+        }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+        internal override Vector2 halfSize => Vector2.zero;
+        internal override float roundness => radius;
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = new Vector2(1, 1);
+        internal override Vector2 halfSize => size / 2;
+        internal override float roundness => 0;
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; internal set; }
+        public Vector2 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Transform transform => collider?.transform;
+
+        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+    }
+
+    /// <summary>
+    /// As in this project's physics settings, queries hit no triggers and ignore colliders that hold
+    /// their origin.
+    /// </summary>
+    public static class Physics2D
+    {
+        internal static readonly HashSet<(Collider2D, Collider2D)> ignoredPairs = new HashSet<(Collider2D, Collider2D)>();
+        internal static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
+        internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
+
+        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { ignoredPairs.Add((collider1, collider2)); ignoredPairs.Add((collider2, collider1)); }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) => CircleCast(origin, 0, direction, distance, layerMask);
+
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
+        {
+            RaycastHit2D nearest = new RaycastHit2D { distance = float.PositiveInfinity };
+            Vector2 unit = direction.normalized;
+            if (unit.magnitude == 0) return new RaycastHit2D();
+            foreach (Collider2D collider in Colliders())
+            {
+                if (collider.isTrigger || (layerMask & 1 << collider.gameObject.layer) == 0 || collider.Holds(origin, radius)) continue;
+                float along = collider.Cast(origin, unit, radius);
+                if (along >= 0 && along <= distance && along < nearest.distance)
+                    nearest = new RaycastHit2D { collider = collider, distance = along, point = origin + unit * along };
+            }
+            return nearest.collider == null ? new RaycastHit2D() : nearest;
+        }
+
+        internal static List<Collider2D> Colliders() => Host.Active().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+
+        /// <summary>
+        /// Moves every body by its velocity, then sends the trigger messages of this step.
+        /// </summary>
+        internal static void Step(float deltaTime)
+        {
+            foreach (Rigidbody2D body in Host.Active().SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+                body.transform.position += (Vector3)(body.velocity * deltaTime);
+
+            List<Collider2D> colliders = Colliders();
+            HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                {
+                    Collider2D a = colliders[i], b = colliders[j];
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !ignoredPairs.Contains((a, b))
+                        && !ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer)) && a.Overlaps(b))
+                        now.Add((a, b));
+                }
+
+            foreach ((Collider2D a, Collider2D b) in now)
+                Tell(a, b, touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            foreach ((Collider2D a, Collider2D b) in touching.Where(pair => !now.Contains(pair)).ToList())
+                Tell(a, b, "OnTriggerExit2D");
+            touching = now;
+        }
+
+        private static void Tell(Collider2D a, Collider2D b, string message)
+        {
+            Host.SendAll(a.gameObject, message, b);
+            Host.SendAll(b.gameObject, message, a);
+        }
+    }
+}
