@@ -236,7 +236,7 @@ namespace UnityEngine
         public static Vector3 mousePosition => Host.mousePosition;
 
         public static bool GetKey(KeyCode key) => Host.held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => Host.held.Contains(key) && !Host.heldLastFrame.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => Host.pressed.Contains(key);
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 
         public static float GetAxisRaw(string axisName) => axisName switch

@@ -22,7 +22,8 @@ namespace StandIn
         internal static string activeScene = "";
         internal static string pendingScene;
         internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
-        internal static HashSet<KeyCode> heldLastFrame = new HashSet<KeyCode>();
+        // Keys that went down since the last frame
+        internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
 
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         private static readonly List<MonoBehaviour> toWake = new List<MonoBehaviour>();
@@ -62,7 +63,7 @@ namespace StandIn
             activeScene = "";
             pendingScene = null;
             held = new HashSet<KeyCode>();
-            heldLastFrame = new HashSet<KeyCode>();
+            pressed = new HashSet<KeyCode>();
             mousePosition = Vector3.zero;
             Time.now = Time.unscaledNow = 0;
             Time.timeScale = 1;
@@ -108,9 +109,14 @@ namespace StandIn
         public static T Get<T>(object target, string name) => (T)Field(target, name).GetValue(target);
 
         /// <summary>
-        /// The keys held from the next frame on, the left mouse button as KeyCode.Mouse0.
+        /// The keys held from now on, the left mouse button as KeyCode.Mouse0; those not held
+        /// before go down in the next frame.
         /// </summary>
-        public static void Hold(params KeyCode[] keys) { held = new HashSet<KeyCode>(keys); }
+        public static void Hold(params KeyCode[] keys)
+        {
+            pressed.UnionWith(keys.Where(key => !held.Contains(key)));
+            held = new HashSet<KeyCode>(keys);
+        }
 
         public static void Frames(int count)
         {
@@ -134,7 +140,7 @@ namespace StandIn
             foreach (MonoBehaviour script in Scripts().Where(s => s.started))
                 if (Running(script)) Send(script, "Update");
             RunRoutines();
-            heldLastFrame = new HashSet<KeyCode>(held);
+            pressed.Clear();
             Sweep();
             if (pendingScene != null) LoadPendingScene();
         }

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class ConsoleTests : GameTest
+{
+    [Fact]
+    public void ConsoleKeyOpensAndEachCommandDoesItsWork()
+    {
+        EnterGame();
+        Host.Hold(KeyCode.BackQuote);
+        Host.Frames(1);
+        Assert.Equal(0, Time.timeScale);
+        Assert.True(Cursor.visible);
+
+        Submit("/log hello there");
+        Assert.Contains("hello there", output.ToString());
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Cursor.visible);
+
+        Submit("/help");
+        Assert.Contains("/isinvincible <bool>", output.ToString());
+
+        Submit("/isinvincible true");
+        Assert.True(Player.GetComponent<EntityHealth>().isInvincible);
+        Submit("/isinvincible maybe");
+        Submit("/isinvincible");
+        Assert.True(Player.GetComponent<EntityHealth>().isInvincible);
+        Submit("/isinvincible 0");
+        Assert.False(Player.GetComponent<EntityHealth>().isInvincible);
+
+        Submit("/level 3");
+        Assert.Equal(3, GameManager.instance.currentMapLevel);
+        Assert.Equal(4, Enemies.transform.childCount);
+
+        Submit("level 5");
+        Submit("/level five");
+        Submit("/teleport 5");
+        Assert.Equal(3, GameManager.instance.currentMapLevel);
+        Assert.Equal(1, Time.timeScale);
+
+        Submit("/level next");
+        Assert.Equal(4, GameManager.instance.currentMapLevel);
+        Host.Frames(40);
+        Assert.Equal(5, Enemies.transform.childCount);
+
+        GameObject player = Player;
+        Submit("/changescene GameScene");
+        Assert.True(player == null);
+        Submit("/changescene MainMenu");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    private sealed class Command : ConsoleCommand
+    {
+        private readonly bool accepts;
+        public int calls;
+
+        public Command(string word, bool accepts)
+        {
+            commandWord = word;
+            this.accepts = accepts;
+        }
+
+        public override bool Process(string[] args)
+        {
+            calls++;
+            return accepts;
+        }
+    }
+
+    [Fact]
+    public void ConsoleTriesTheNextCommandWithTheWordUntilOneTakesIt()
+    {
+        Command refuses = new Command("go", false), takes = new Command("GO", true), after = new Command("go", true);
+        new DeveloperConsole("~?", new List<ConsoleInterface> { refuses, takes, after }).ProcessCommand("~?go now");
+        Assert.Equal((1, 1, 0), (refuses.calls, takes.calls, after.calls));
+    }
+}
