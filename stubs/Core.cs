@@ -36,7 +36,6 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (obj is GameObject gameObject) Host.toDestroy.Add(gameObject);
-            else if (obj is Component component) Host.toDestroy.Add(component.gameObject);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -60,8 +59,6 @@ namespace UnityEngine
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public Transform transform { get; }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, null)
         {
@@ -133,7 +130,7 @@ namespace UnityEngine
             set => localPosition = parentTransform == null ? value : value - parentTransform.position;
         }
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public int childCount => children.Count;
 
         /// <summary>
@@ -222,7 +219,6 @@ namespace UnityEngine
 
         public static float time => (float)now;
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
     }
 
@@ -265,11 +261,11 @@ namespace UnityEngine
         public const float ScreenWidth = 1920;
         public const float ScreenHeight = 1080;
 
-        public float orthographicSize { get; set; } = 5;
+        // Half the view's height in world units
+        private const float OrthographicSize = 5;
+        private const float UnitsPerPixel = OrthographicSize * 2 / ScreenHeight;
 
         public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
-
-        private float UnitsPerPixel => orthographicSize * 2 / ScreenHeight;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
@@ -291,8 +287,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
-
         /// <summary>
         /// True while the object lies within the main camera's view.
         /// </summary>

@@ -126,7 +126,6 @@ namespace StandIn
         private static void Frame()
         {
             frame++;
-            Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.unscaledNow += 1.0 / 60;
             Time.now += 1.0 / 60 * Time.timeScale;
