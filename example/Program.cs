@@ -43,18 +43,7 @@ public static class Program
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 
         if (line.StartsWith("/"))
-        {
-            Host.Hold(KeyCode.BackQuote);
-            Host.Frames(1);
-            Host.Hold();
-            TMP_InputField inputField = UnityEngine.Object.FindObjectOfType<TMP_InputField>();
-            if (inputField == null)
-                return false;
-            inputField.text = line;
-            inputField.onEndEdit.Invoke(inputField.text);
-            Host.Frames(1);
-            return true;
-        }
+            return Submit(line);
 
         if (line == "play")
         {
@@ -103,6 +92,24 @@ public static class Program
         Host.Hold(words.Select(w => keys[w]).ToArray());
         Host.Frames(frames);
         Host.Hold();
+        return true;
+    }
+
+    /// <summary>
+    /// Presses the console key, types the text into the console's field and submits it, as Enter
+    /// does; false where there is no console.
+    /// </summary>
+    public static bool Submit(string text)
+    {
+        Host.Hold(KeyCode.BackQuote);
+        Host.Frames(1);
+        Host.Hold();
+        TMP_InputField inputField = UnityEngine.Object.FindObjectOfType<TMP_InputField>();
+        if (inputField == null)
+            return false;
+        inputField.text = text;
+        inputField.onEndEdit.Invoke(inputField.text);
+        Host.Frames(1);
         return true;
     }
 

@@ -45,7 +45,7 @@ namespace UnityEngine
             gameObject.kept = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => Host.Active().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => Host.ActiveComponents<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object

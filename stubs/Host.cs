@@ -146,6 +146,8 @@ namespace StandIn
 
         internal static IEnumerable<GameObject> Active() => world.Where(g => g.activeInHierarchy).ToList();
 
+        internal static List<T> ActiveComponents<T>() => Active().SelectMany(g => g.components).OfType<T>().ToList();
+
         private static List<MonoBehaviour> Scripts() => world.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
         private static bool Running(MonoBehaviour script) => !script.destroyed && script.enabled && script.gameObject.activeInHierarchy;

@@ -122,14 +122,14 @@ namespace UnityEngine
             return nearest.collider == null ? new RaycastHit2D() : nearest;
         }
 
-        internal static List<Collider2D> Colliders() => Host.Active().SelectMany(g => g.components).OfType<Collider2D>().Where(c => c.enabled).ToList();
+        internal static List<Collider2D> Colliders() => Host.ActiveComponents<Collider2D>().Where(c => c.enabled).ToList();
 
         /// <summary>
         /// Moves every body by its velocity, then sends the trigger messages of this step.
         /// </summary>
         internal static void Step(float deltaTime)
         {
-            foreach (Rigidbody2D body in Host.Active().SelectMany(g => g.components).OfType<Rigidbody2D>().ToList())
+            foreach (Rigidbody2D body in Host.ActiveComponents<Rigidbody2D>())
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
 
             List<Collider2D> colliders = Colliders();

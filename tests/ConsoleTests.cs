@@ -15,41 +15,41 @@ public class ConsoleTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Assert.True(Cursor.visible);
 
-        Submit("/log hello there");
+        Assert.True(Program.Submit("/log hello there"));
         Assert.Contains("hello there", output.ToString());
         Assert.Equal(1, Time.timeScale);
         Assert.False(Cursor.visible);
 
-        Submit("/help");
+        Assert.True(Program.Submit("/help"));
         Assert.Contains("/isinvincible <bool>", output.ToString());
 
-        Submit("/isinvincible true");
+        Assert.True(Program.Submit("/isinvincible true"));
         Assert.True(Player.GetComponent<EntityHealth>().isInvincible);
-        Submit("/isinvincible maybe");
-        Submit("/isinvincible");
+        Assert.True(Program.Submit("/isinvincible maybe"));
+        Assert.True(Program.Submit("/isinvincible"));
         Assert.True(Player.GetComponent<EntityHealth>().isInvincible);
-        Submit("/isinvincible 0");
+        Assert.True(Program.Submit("/isinvincible 0"));
         Assert.False(Player.GetComponent<EntityHealth>().isInvincible);
 
-        Submit("/level 3");
+        Assert.True(Program.Submit("/level 3"));
         Assert.Equal(3, GameManager.instance.currentMapLevel);
         Assert.Equal(4, Enemies.transform.childCount);
 
-        Submit("level 5");
-        Submit("/level five");
-        Submit("/teleport 5");
+        Assert.True(Program.Submit("level 5"));
+        Assert.True(Program.Submit("/level five"));
+        Assert.True(Program.Submit("/teleport 5"));
         Assert.Equal(3, GameManager.instance.currentMapLevel);
         Assert.Equal(1, Time.timeScale);
 
-        Submit("/level next");
+        Assert.True(Program.Submit("/level next"));
         Assert.Equal(4, GameManager.instance.currentMapLevel);
         Host.Frames(40);
         Assert.Equal(5, Enemies.transform.childCount);
 
         GameObject player = Player;
-        Submit("/changescene GameScene");
+        Assert.True(Program.Submit("/changescene GameScene"));
         Assert.True(player == null);
-        Submit("/changescene MainMenu");
+        Assert.True(Program.Submit("/changescene MainMenu"));
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
     }
 

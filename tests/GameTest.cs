@@ -68,16 +68,4 @@ public abstract class GameTest : IDisposable
     protected static int Count(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
 
     protected static int Named(string name) => GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.name == name);
-
-    /// <summary>
-    /// Presses the console key, then submits the text as Enter does.
-    /// </summary>
-    protected static void Submit(string text)
-    {
-        Host.Hold(KeyCode.BackQuote);
-        Host.Frames(1);
-        Host.Hold();
-        Object.FindObjectOfType<TMPro.TMP_InputField>().onEndEdit.Invoke(text);
-        Host.Frames(1);
-    }
 }
