@@ -110,6 +110,7 @@ public static class Scenes
         player.AddComponent<PlayerMovement>();
         PlayerAimingAndShooting aiming = player.AddComponent<PlayerAimingAndShooting>();
         Dash dash = player.AddComponent<Dash>();
+        Host.Set(dash, "dashSpeed", 15f);
         EntityHealth health = Entity(player, 10, true);
         Host.Set(Host.Get<BuffableInt>(health, "maxHealth"), "applicableBuffs", new List<NumericBuff>(Buffs));
         PlayerInventory inventory = player.AddComponent<PlayerInventory>();
@@ -257,13 +258,13 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A weapon held in front of its holder, with a muzzle that flashes on each shot.
+    /// A weapon turning about its holder's centre, with a muzzle that flashes on each shot.
     /// </summary>
     static WeaponInterface WeaponObject(GameObject holder, WeaponDefinition definition)
     {
-        GameObject weaponObject = Make("Weapon", new Vector2(0.5f, 0), holder);
+        GameObject weaponObject = Make("Weapon", Vector2.zero, holder);
         weaponObject.AddComponent<SpriteRenderer>().sprite = Blank(definition.weaponFireMode.ToString());
-        GameObject muzzle = Make("Muzzle", new Vector2(0.4f, 0), weaponObject);
+        GameObject muzzle = Make("Muzzle", new Vector2(0.9f, 0), weaponObject);
         muzzle.AddComponent<SpriteRenderer>();
         MuzzleFlash muzzleFlash = muzzle.AddComponent<MuzzleFlash>();
         Host.Set(muzzleFlash, "muzzleFlashes", new[] { Blank("Muzzle Flash 1"), Blank("Muzzle Flash 2") });

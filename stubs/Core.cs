@@ -113,7 +113,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A child moves with its parent; rotation and scale are the transform's own.
+    /// A child's position follows its parent's position, rotation and localScale; each rotation is
+    /// the transform's own.
     /// </summary>
     public class Transform : Component, IEnumerable
     {
@@ -126,8 +127,17 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => parentTransform == null ? localPosition : parentTransform.position + localPosition;
-            set => localPosition = parentTransform == null ? value : value - parentTransform.position;
+            get => parentTransform == null ? localPosition : parentTransform.position + parentTransform.rotation * Vector3.Scale(localPosition, parentTransform.localScale);
+            set
+            {
+                if (parentTransform == null)
+                {
+                    localPosition = value;
+                    return;
+                }
+                Vector3 scale = parentTransform.localScale;
+                localPosition = Vector3.Scale(Quaternion.Inverse(parentTransform.rotation) * (value - parentTransform.position), new Vector3(1 / scale.x, 1 / scale.y, 1 / scale.z));
+            }
         }
 
         public Transform parent => parentTransform;

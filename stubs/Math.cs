@@ -53,6 +53,7 @@ namespace UnityEngine
         public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+        public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -74,6 +75,14 @@ namespace UnityEngine
         public static Quaternion identity => new Quaternion();
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { angle = z };
         public Vector3 eulerAngles => new Vector3(0, 0, (angle % 360 + 360) % 360);
+
+        public static Quaternion Inverse(Quaternion rotation) => new Quaternion { angle = -rotation.angle };
+
+        public static Vector3 operator *(Quaternion rotation, Vector3 point)
+        {
+            float cos = MathF.Cos(rotation.angle * Mathf.Deg2Rad), sin = MathF.Sin(rotation.angle * Mathf.Deg2Rad);
+            return new Vector3(point.x * cos - point.y * sin, point.x * sin + point.y * cos, point.z);
+        }
     }
 
     public static class Mathf

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's 2D physics (UnityEngine), not the real one: bodies move by their
-// velocity, triggers report overlaps and queries cast rays; there is no collision response.
+// velocity and are pushed out of solid colliders, triggers report overlaps and queries cast rays;
+// there are no collision messages and no bounce or friction.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,12 +23,28 @@ namespace UnityEngine
         internal abstract Vector2 halfSize { get; }
         internal abstract float roundness { get; }
         internal Vector2 centre => transform.position;
+        internal Rigidbody2D body => GetComponent<Rigidbody2D>();
 
         internal bool Overlaps(Collider2D other)
         {
             Vector2 gap = centre - other.centre;
             Vector2 outside = new Vector2(Math.Max(Math.Abs(gap.x) - halfSize.x - other.halfSize.x, 0), Math.Max(Math.Abs(gap.y) - halfSize.y - other.halfSize.y, 0));
             return outside.magnitude <= roundness + other.roundness;
+        }
+
+        /// <summary>
+        /// The shortest move that takes this shape out of other, or zero where they don't overlap.
+        /// </summary>
+        internal Vector2 Separation(Collider2D other)
+        {
+            Vector2 gap = centre - other.centre;
+            Vector2 half = halfSize + other.halfSize;
+            float radius = roundness + other.roundness;
+            Vector2 outside = new Vector2(Math.Sign(gap.x) * Math.Max(Math.Abs(gap.x) - half.x, 0), Math.Sign(gap.y) * Math.Max(Math.Abs(gap.y) - half.y, 0));
+            float distance = outside.magnitude;
+            if (distance > 0) return distance < radius ? outside / distance * (radius - distance) : Vector2.zero;
+            float depthX = half.x - Math.Abs(gap.x) + radius, depthY = half.y - Math.Abs(gap.y) + radius;
+            return depthX <= depthY ? new Vector2(gap.x < 0 ? -depthX : depthX, 0) : new Vector2(0, gap.y < 0 ? -depthY : depthY);
         }
 
         internal bool Holds(Vector2 point, float grow)
@@ -125,7 +142,8 @@ namespace UnityEngine
         internal static List<Collider2D> Colliders() => Host.ActiveComponents<Collider2D>().Where(c => c.enabled).ToList();
 
         /// <summary>
-        /// Moves every body by its velocity, then sends the trigger messages of this step.
+        /// Moves every body by its velocity and out of the solid colliders it overlaps, then sends the
+        /// trigger messages of this step.
         /// </summary>
         internal static void Step(float deltaTime)
         {
@@ -133,13 +151,21 @@ namespace UnityEngine
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
 
             List<Collider2D> colliders = Colliders();
+            List<Collider2D> solid = colliders.Where(c => !c.isTrigger).ToList();
+            // Bodies are pushed apart first and out of colliders without a body last, so that none
+            // is left in a wall
+            foreach (bool againstFixed in new[] { false, true })
+                for (int i = 0; i < solid.Count; i++)
+                    for (int j = i + 1; j < solid.Count; j++)
+                        if (Meet(solid[i], solid[j]) && (solid[i].body == null || solid[j].body == null) == againstFixed)
+                            Separate(solid[i], solid[j]);
+
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && !ignoredPairs.Contains((a, b))
-                        && !ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer)) && a.Overlaps(b))
+                    if ((a.isTrigger || b.isTrigger) && Meet(a, b) && a.Overlaps(b))
                         now.Add((a, b));
                 }
 
@@ -148,6 +174,25 @@ namespace UnityEngine
             foreach ((Collider2D a, Collider2D b) in touching.Where(pair => !now.Contains(pair)).ToList())
                 Tell(a, b, "OnTriggerExit2D");
             touching = now;
+        }
+
+        /// <summary>
+        /// True where colliders of two objects are not ignored, by pair or by layer.
+        /// </summary>
+        private static bool Meet(Collider2D a, Collider2D b) => a.gameObject != b.gameObject && !ignoredPairs.Contains((a, b))
+            && !ignoredLayers.Contains((a.gameObject.layer, b.gameObject.layer));
+
+        /// <summary>
+        /// Pushes the solid colliders a and b apart, all the way by the one with a body or half the
+        /// way each where both have one.
+        /// </summary>
+        private static void Separate(Collider2D a, Collider2D b)
+        {
+            if (a.body == null && b.body == null) return;
+            Vector2 push = a.Separation(b);
+            float aShare = b.body == null ? 1 : a.body == null ? 0 : 0.5f;
+            a.transform.position += (Vector3)(push * aShare);
+            b.transform.position -= (Vector3)(push * (1 - aShare));
         }
 
         private static void Tell(Collider2D a, Collider2D b, string message)

@@ -12,7 +12,7 @@ public class PlayerTests : GameTest
         Animator animator = Player.GetComponent<Animator>();
         Program.Play("d space");
         Assert.Equal(LayerMask.NameToLayer("Dashing"), Player.layer);
-        Assert.Equal(5, Player.GetComponent<Rigidbody2D>().velocity.x);
+        Assert.Equal(15, Player.GetComponent<Rigidbody2D>().velocity.x);
         Assert.True(animator.GetBool("Dashing"));
 
         GameObject bullet = Object.Instantiate(Scenes.Rifle.projectilePrefab, new Vector2(2, 0), Quaternion.identity);
@@ -21,7 +21,7 @@ public class PlayerTests : GameTest
         Assert.Equal(10, Health(Player));
         Assert.Equal(LayerMask.NameToLayer("Entity"), Player.layer);
         Assert.False(animator.GetBool("Dashing"));
-        Assert.InRange(Player.transform.position.x, 0.95f, 1.05f);
+        Assert.InRange(Player.transform.position.x, 2.95f, 3.05f);
 
         Program.Play("d space");
         Assert.Equal(LayerMask.NameToLayer("Entity"), Player.layer);
