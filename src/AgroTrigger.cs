@@ -38,11 +38,11 @@ public class AgroTrigger : MonoBehaviour
             {
                 Vector2 targetDir = playerObj.transform.position - transform.position;
 
-                // No layer mask or length limit, so the first collider in that direction on any
-                // layer must be the player for sight to count.
-                RaycastHit2D hitInfo = Physics2D.Raycast(transform.position, targetDir);
+                // No layer mask or length limit: past triggers and this enemy's own colliders, the
+                // first collider in that direction on any layer must be the player for sight to count.
+                RaycastHit2D hitInfo = System.Array.Find(Physics2D.RaycastAll(transform.position, targetDir), hit => !hit.collider.isTrigger && !hit.transform.IsChildOf(enemyAI.transform));
 
-                if (hitInfo.transform.tag == "Player")
+                if (hitInfo && hitInfo.transform.tag == "Player")
                 {
                     AgroEnemy(playerObj);
                 }

@@ -399,10 +399,10 @@ public class BanditAI : MonoBehaviour
         playerDirection = collisionPosition - (Vector2)transform.position;
         playerPosition = collisionPosition;
 
-        // Visible only when the first collider along the ray is tagged Player; any wall or other
-        // body in between hides the player.
-        RaycastHit2D potentialBanditHit = Physics2D.Raycast(transform.position, playerDirection);
-        bIsVisible = potentialBanditHit.transform.tag == "Player" ? true : false;
+        // Visible only when the first collider along the ray, past triggers and the bandit's own
+        // colliders, is tagged Player; any wall or other body in between hides the player.
+        RaycastHit2D potentialBanditHit = System.Array.Find(Physics2D.RaycastAll(transform.position, playerDirection), hit => !hit.collider.isTrigger && !hit.transform.IsChildOf(transform));
+        bIsVisible = potentialBanditHit && potentialBanditHit.transform.tag == "Player" ? true : false;
     }
     private void EndAgro()
     {

@@ -14,12 +14,18 @@ public class IsInvincibleCommand : ConsoleCommand
     public override bool Process(string[] args)
     {
         var playerObjs = GameObject.FindGameObjectsWithTag("Player");
-        GameObject playerObj = playerObjs[0];
+        GameObject playerObj = playerObjs.Length > 0 ? playerObjs[0] : null;
         if (args.Length == 0)
         {
             // Tell user that the command needs an arg.
             Debug.Log("usage: /isinvincible <bool>");
 
+            return false;
+        }
+
+        // With no player in the scene, such as the main menu, nothing is set and failure is reported.
+        else if (playerObj == null)
+        {
             return false;
         }
 

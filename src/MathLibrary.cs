@@ -63,7 +63,7 @@ public class MathLibrary
         float aMag = VectorMagnitude(a), bMag = VectorMagnitude(b);
         // No guard for zero-length vectors; a zero magnitude divides by 0 and Acos returns NaN.
         // Result is in degrees, 0 to 180.
-        return Mathf.Acos(dot / (aMag*bMag)) * RadToDeg;
+        return Mathf.Acos(Mathf.Clamp(dot / (aMag*bMag), -1f, 1f)) * RadToDeg;
     }
     /// <summary>
     /// Angle Between 2 Vectors (V3)
@@ -74,7 +74,7 @@ public class MathLibrary
     public static float AngleBetweenVectors(Vector3 a, Vector3 b) {
         float dot = DotProductWithoutDiffAngle(a, b);
         float aMag = VectorMagnitude(a), bMag = VectorMagnitude(b);
-        return Mathf.Acos(dot / (aMag*bMag)) * RadToDeg;
+        return Mathf.Acos(Mathf.Clamp(dot / (aMag*bMag), -1f, 1f)) * RadToDeg;
     }
 
     public static Vector2 ReflectVectorAcrossNormal(Vector2 inVec, Vector2 normal) {

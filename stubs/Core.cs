@@ -143,6 +143,8 @@ namespace UnityEngine
         public Transform parent => parentTransform;
         public int childCount => children.Count;
 
+        public bool IsChildOf(Transform parent) => this == parent || parentTransform != null && parentTransform.IsChildOf(parent);
+
         /// <summary>
         /// Keeps the world position, as Unity does by default.
         /// </summary>

@@ -109,8 +109,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// As in this project's physics settings, queries hit no triggers and ignore colliders that hold
-    /// their origin.
+    /// As with Unity's default settings, queries hit triggers and colliders that hold their origin.
     /// </summary>
     public static class Physics2D
     {
@@ -122,21 +121,25 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2) { ignoredLayers.Add((layer1, layer2)); ignoredLayers.Add((layer2, layer1)); }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) => CircleCast(origin, 0, direction, distance, layerMask);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) => Hits(origin, 0, direction, distance, layerMask).FirstOrDefault();
 
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => Hits(origin, 0, direction, float.PositiveInfinity, -1).ToArray();
+
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) => Hits(origin, radius, direction, distance, layerMask).FirstOrDefault();
+
+        /// <summary>
+        /// Every enabled collider on the mask, trigger or not, that the cast meets within distance,
+        /// nearest first; one that holds the origin is met at distance 0.
+        /// </summary>
+        private static IEnumerable<RaycastHit2D> Hits(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)
         {
-            RaycastHit2D nearest = new RaycastHit2D { distance = float.PositiveInfinity };
             Vector2 unit = direction.normalized;
-            if (unit.magnitude == 0) return new RaycastHit2D();
-            foreach (Collider2D collider in Colliders())
-            {
-                if (collider.isTrigger || (layerMask & 1 << collider.gameObject.layer) == 0 || collider.Holds(origin, radius)) continue;
-                float along = collider.Cast(origin, unit, radius);
-                if (along >= 0 && along <= distance && along < nearest.distance)
-                    nearest = new RaycastHit2D { collider = collider, distance = along, point = origin + unit * along };
-            }
-            return nearest.collider == null ? new RaycastHit2D() : nearest;
+            if (unit.magnitude == 0) return Enumerable.Empty<RaycastHit2D>();
+            return Colliders().Where(collider => (layerMask & 1 << collider.gameObject.layer) != 0)
+                .Select(collider => new RaycastHit2D { collider = collider, distance = collider.Holds(origin, radius) ? 0 : collider.Cast(origin, unit, radius) })
+                .Where(hit => hit.distance >= 0 && hit.distance <= distance)
+                .OrderBy(hit => hit.distance)
+                .Select(hit => new RaycastHit2D { collider = hit.collider, distance = hit.distance, point = origin + unit * hit.distance });
         }
 
         internal static List<Collider2D> Colliders() => Host.ActiveComponents<Collider2D>().Where(c => c.enabled).ToList();

@@ -51,6 +51,7 @@ public class ConsoleTests : GameTest
         Assert.True(player == null);
         Assert.True(Program.Submit("/changescene MainMenu"));
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.False(new IsInvincibleCommand().Process(new[] { "true" }));
     }
 
     private sealed class Command : ConsoleCommand
