@@ -8,7 +8,7 @@ using UnityEngine;
 public class FreezeFrame : MonoBehaviour
 {
     private static FreezeFrame _Instance = null;
-    private static bool freezeFrameInEFfect = false;
+    private static bool freezeFrameInEffect = false;
 
     private void Awake()
     {
@@ -37,31 +37,31 @@ public class FreezeFrame : MonoBehaviour
     /// <summary>
     /// Needs an instance in a loaded scene. Calls made during an active freeze are ignored.
     /// </summary>
-    public static void  EnableFreeFrame(float freeFrameLength)
+    public static void  EnableFreezeFrame(float freezeFrameLength)
     {
-        if(!freezeFrameInEFfect)
-            _Instance.StartFreeFrameCoroutine(freeFrameLength);
+        if(!freezeFrameInEffect)
+            _Instance.StartFreezeFrameCoroutine(freezeFrameLength);
     }
 
-    public void StartFreeFrameCoroutine(float freeFrameLength)
+    public void StartFreezeFrameCoroutine(float freezeFrameLength)
     {
-        if(!freezeFrameInEFfect)
-            StartCoroutine(FreezeFrameEffect(freeFrameLength));
+        if(!freezeFrameInEffect)
+            StartCoroutine(FreezeFrameEffect(freezeFrameLength));
     }
 
-    IEnumerator FreezeFrameEffect(float freeFrameLength)
+    IEnumerator FreezeFrameEffect(float freezeFrameLength)
     {
-        freezeFrameInEFfect = true;
+        freezeFrameInEffect = true;
 
         float curTimeScale = Time.timeScale;
         Time.timeScale = 0;
 
         // The wait is realtime because a scaled wait would never end at timeScale 0.
-        yield return new WaitForSecondsRealtime(freeFrameLength);
+        yield return new WaitForSecondsRealtime(freezeFrameLength);
 
         // Restores the scale saved before the freeze instead of assuming 1.
         Time.timeScale = curTimeScale;
-        freezeFrameInEFfect = false;
+        freezeFrameInEffect = false;
     }
 
 }
