@@ -80,7 +80,7 @@ public class BanditAI : MonoBehaviour
 
     // Attacking
     private bool bIsVisible; // do we see the player right now
-    private float CirclCastRadius = 0.5f; // it's default value
+    private float CircleCastRadius = 0.5f; // it's default value
 
     // Player Checking
     private Vector2 playerPosition;
@@ -109,7 +109,7 @@ public class BanditAI : MonoBehaviour
         entityMovement = GetComponent<EntityMovement>();
         enemyShooting = GetComponent<EnemyShooting>();
 
-        CirclCastRadius = GetComponent<CircleCollider2D>().radius * 0.8f;
+        CircleCastRadius = GetComponent<CircleCollider2D>().radius * 0.8f;
         DebuggingText.enabled = bEnableDebuggingText;
     }
 
@@ -325,7 +325,7 @@ public class BanditAI : MonoBehaviour
         Vector2 potentialDirection = new Vector2(Random.Range(-1f, 1f), Random.Range(-1f, 1f));
         // The cast reaches 10 units past maxPatrolDist so a wall just beyond the longest leg is
         // still detected.
-        RaycastHit2D hit = Physics2D.CircleCast(transform.position, CirclCastRadius, potentialDirection, maxPatrolDist + 10, LayerMask.GetMask("Walls"));
+        RaycastHit2D hit = Physics2D.CircleCast(transform.position, CircleCastRadius, potentialDirection, maxPatrolDist + 10, LayerMask.GetMask("Walls"));
         // With no wall hit the rolled distance stands.
         float potentialDistance = Mathf.Min(Random.Range(minPatrolDist, maxPatrolDist), hit ? hit.distance : float.MaxValue);
         return (Vector2)transform.position + potentialDirection.normalized * potentialDistance;
@@ -348,12 +348,10 @@ public class BanditAI : MonoBehaviour
         {
             // rotate the player direction by i * theta
             float rads = (theta*i) * Mathf.Deg2Rad; // i * theta in radians
-            // Sin and cos are swapped into these names; the rotation below uses them consistently,
-            // so i = 0 yields playerDirection itself.
-            float cs = Mathf.Sin(rads);
-            float sn = Mathf.Cos(rads);
+            float sn = Mathf.Sin(rads);
+            float cs = Mathf.Cos(rads);
 
-            Vector2 testDirection = new Vector2(playerDirection.x*sn-playerDirection.y*cs, playerDirection.y*sn+playerDirection.x*cs);
+            Vector2 testDirection = new Vector2(playerDirection.x*cs-playerDirection.y*sn, playerDirection.y*cs+playerDirection.x*sn);
 
             // With no wall hit the room is measured from the ray's end.
             RaycastHit2D hit = Physics2D.Raycast(transform.position, testDirection, FleeLookAhead, LayerMask.GetMask("Walls"));
@@ -401,8 +399,8 @@ public class BanditAI : MonoBehaviour
 
         // Visible only when the first collider along the ray, past triggers and the bandit's own
         // colliders, is tagged Player; any wall or other body in between hides the player.
-        RaycastHit2D potentialBanditHit = System.Array.Find(Physics2D.RaycastAll(transform.position, playerDirection), hit => !hit.collider.isTrigger && !hit.transform.IsChildOf(transform));
-        bIsVisible = potentialBanditHit && potentialBanditHit.transform.tag == "Player" ? true : false;
+        RaycastHit2D potentialPlayerHit = System.Array.Find(Physics2D.RaycastAll(transform.position, playerDirection), hit => !hit.collider.isTrigger && !hit.transform.IsChildOf(transform));
+        bIsVisible = potentialPlayerHit && potentialPlayerHit.transform.tag == "Player";
     }
     private void EndAgro()
     {
