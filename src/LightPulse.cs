@@ -37,19 +37,15 @@ public class LightPulse : MonoBehaviour
 
         if (dimming)
         {
-            float _Dest = initialIntensity;
-
             pulseRateCounter -= Time.deltaTime;
             // smoothTime equals pulseRate, so the light may not reach its target before the
             // direction flips. With the defaults, the targets are 0.3 and 0.8.
-            light.intensity = Mathf.SmoothDamp(light.intensity, _Dest, ref currentIntensityRef, pulseRate);
+            light.intensity = Mathf.SmoothDamp(light.intensity, initialIntensity, ref currentIntensityRef, pulseRate);
         }
         else
         {
-            float _Dest = initialIntensity + pulseRange;
-
             pulseRateCounter += Time.deltaTime;
-            light.intensity = Mathf.SmoothDamp(light.intensity, _Dest, ref currentIntensityRef, pulseRate);
+            light.intensity = Mathf.SmoothDamp(light.intensity, initialIntensity + pulseRange, ref currentIntensityRef, pulseRate);
         }
     }
 }

@@ -51,6 +51,6 @@ public class ProjectileCollisionEffects : MonoBehaviour
             return Random.Range(0, particleArray.Length);
         }
 
-        return -1;
+        return NULL_ARRAY;
     }
 }

@@ -15,8 +15,8 @@ public class animationParameterInterface : MonoBehaviour
     /// </summary>
     public void SetBool(string inString)
     {
-        string lightWeightString = inString.Substring(1, inString.Length - 1);
-        bool result = (((int)char.GetNumericValue(inString[0])) != 0) ? true : false;
-        myAnim.SetBool(lightWeightString, result);
+        string parameterName = inString.Substring(1, inString.Length - 1);
+        bool result = ((int)char.GetNumericValue(inString[0])) != 0;
+        myAnim.SetBool(parameterName, result);
     }
 }
