@@ -31,8 +31,7 @@ public class PositionPlayerCamera : MonoBehaviour
     {
         // Pushes the camera opposite the last aim direction by intensity ±0.1. The next Update
         // keeps this position instead of re-centring.
-        Vector3 shakeEffect = transform.position + (playerToCrosshair.normalized * Random.Range(shakeIntensity - 0.1f, shakeIntensity + 0.1f) * -1);
-        transform.position = shakeEffect;
+        transform.position = transform.position + (playerToCrosshair.normalized * Random.Range(shakeIntensity - 0.1f, shakeIntensity + 0.1f) * -1);
         shakeApplied = true;
     }
 }

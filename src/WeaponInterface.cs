@@ -174,17 +174,17 @@ public class WeaponInterface : MonoBehaviour
     /// </summary>
     void FireProjectile(Vector2 aimDir, GameObject weaponHolder)
     {
-        Vector2 _dir;
+        Vector2 dir;
 
         if(weaponDefinition.fireSpreadAngle != 0)
         {
             // Spread is uniform across the full angle, so 10° gives −5° to +5°, converted to
             // radians.
             float randAngle = Random.Range(-(weaponDefinition.fireSpreadAngle / 2), (weaponDefinition.fireSpreadAngle / 2)) * Mathf.Deg2Rad;
-            _dir = MathLibrary.VectorRotation2D(aimDir, randAngle);
+            dir = MathLibrary.VectorRotation2D(aimDir, randAngle);
         }
         else
-            _dir = aimDir;
+            dir = aimDir;
 
 
         //Decrement current ammo
@@ -195,12 +195,12 @@ public class WeaponInterface : MonoBehaviour
         //Projectiles
 
         //Instantiate a projectile
-        Vector2 spawnPos = projectileStartingPoint.transform.position;
+        Vector2 spawnPos = projectileStartingPoint.position;
 
         // Fire Projectile
         GameObject proj = Instantiate(weaponDefinition.projectilePrefab, spawnPos, Quaternion.identity);
         Projectile p = proj.GetComponent<Projectile>();
-        p.velocity = _dir * weaponDefinition.projectileSpeed;
+        p.velocity = dir * weaponDefinition.projectileSpeed;
 
         // Set Projectile Origin
         p.parent = weaponHolder.transform;
@@ -209,6 +209,6 @@ public class WeaponInterface : MonoBehaviour
         Physics2D.IgnoreCollision(proj.GetComponent<Collider2D>(), weaponHolder.GetComponent<Collider2D>());
 
         // Rotate Projectile Sprite to match the velocity direction
-        proj.transform.Rotate(0,0, Mathf.Atan2(_dir.y, _dir.x) * Mathf.Rad2Deg - 90);
+        proj.transform.Rotate(0,0, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg - 90);
     }
 }
